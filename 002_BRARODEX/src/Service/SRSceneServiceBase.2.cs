@@ -1,0 +1,31 @@
+using System.Collections;
+using BRARODEX.Collections;
+using UnityEngine;
+
+namespace BRARODEX.Service
+{
+    public abstract partial class SRSceneServiceBase<T, TImpl> : SRServiceBase<T>, IAsyncService where T : class where TImpl : Component
+    {
+        #region Fields and Properties
+
+        /// <summary>
+        /// The handle is kept in a field so the instance can reach it after startup begins.
+        /// </summary>
+        private ListWaitHandle _waitHandle;
+
+        #endregion
+
+        #region Public Methods and Operators
+
+        public IEnumerator Initialize()
+        {
+            // Assigning and passing in one step keeps the stored handle identical to the one being
+            // waited on.
+            SetupWaitHandle(_waitHandle = new ListWaitHandle(GetDependencies()));
+
+            yield break;
+        }
+
+        #endregion
+    }
+}

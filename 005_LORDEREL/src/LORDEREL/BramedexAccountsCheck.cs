@@ -1,0 +1,7 @@
+namespace LORDEREL
+{
+	[ParadoxNotion.Design.Category("LORDEREL")]
+	public partial class BramedexAccountsCheck : NodeCanvas.Framework.ConditionTask
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace LORDEREL
+{
+	public static class LORDERELConstantStrings
+	{
+		public const string changUserInfo = "changeUserInfo";
+		public const string setLongDescriptionCard = "setLongDescriptionCard";
+		public const string cardObtain = "cardObtain";
+	}
+}
