@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using JetBrains.Annotations;
 using UnityEngine;
 
 namespace BRARODEX
@@ -13,6 +14,19 @@ namespace BRARODEX
         {
             for (int i = 0; i < root.childCount; i++)
                 yield return root.GetChild(i);
+        }
+
+        /// <summary>
+        /// Enumeration is lazy, so children are read as the caller iterates.
+        /// </summary>
+        [PublicAPI, NotNull]
+        public static IEnumerable<Transform> Children(this Transform transform)
+        {
+            // Iterating a Transform yields its direct children only, not deeper descendants.
+            foreach (Transform child in transform)
+            {
+                yield return child;
+            }
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using UnityEngine;
 
 namespace BRARODEX
@@ -9,7 +11,9 @@ namespace BRARODEX
     /// Keeps items in a runtime list and copies them into the serialized _items array around Unity
     /// serialization.
     /// </summary>
+    [PublicAPI]
     [Serializable]
+    [SuppressMessage("ReSharper", "InconsistentNaming")]
     public class SRList<T> : IList<T>, ISerializationCallbackReceiver
     {
         /// <summary>

@@ -1,0 +1,16 @@
+// Stand-in for the CustomInspector asset: the dictionary drawers (they draw each field as the default drawer does).
+using System;
+using System.Collections.Generic;
+
+namespace CustomInspector
+{
+    public class SerializableDictionaryPropertyDrawer : UnityEditor.PropertyDrawer { }
+
+    public class SerializableDictionaryStoragePropertyDrawer : UnityEditor.PropertyDrawer { }
+}
+
+namespace Game
+{
+    [Serializable]
+    public class ShopDictionary : Dictionary<string, int> { }
+}
