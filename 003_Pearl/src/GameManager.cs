@@ -60,6 +60,7 @@ namespace Pearl
             if (pages.Length > 0)
             {
                 Enter(pages[0].name, true);
+                CheckTransitions(true);
             }
         }
 
@@ -116,8 +117,6 @@ namespace Pearl
             {
                 next.SetActive(true);
             }
-
-            CheckTransitions(hidePrevious);
         }
 
         private GameObject Page(string state) => pages.FirstOrDefault(p => p.name == state)?.page;

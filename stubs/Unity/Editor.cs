@@ -129,6 +129,16 @@ namespace UnityEditor
     /// <summary>Host: opens the inspector of the targets, clicks the named button, and returns what was drawn.</summary>
     public static class InspectorWindow
     {
+        // Like the editor, loads every assembly beside the program, so their inspectors and drawers are found.
+        static InspectorWindow()
+        {
+            foreach (string file in System.IO.Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+            {
+                try { Assembly.LoadFrom(file); }
+                catch (BadImageFormatException) { }
+            }
+        }
+
         private static IEnumerable<Type> Types => AppDomain.CurrentDomain.GetAssemblies().SelectMany(a =>
         {
             try { return a.GetTypes(); }

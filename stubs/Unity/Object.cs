@@ -88,6 +88,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public static GameObject Find(string name) =>
             PlayerLoop.objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
