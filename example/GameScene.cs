@@ -120,7 +120,7 @@ public static class GameScene
         Inactive(menu.gameObject);
 
         var extra = Add<ExtraPage>("Extra");
-        Set(extra, "cardsButton", Obj("CardsButton", extra.gameObject, typeof(Button), typeof(PearlSelectableManager)).GetComponent<PearlSelectableManager>());
+        Set(extra, "cardsButton", Button("CardsButton", extra.gameObject, "Cards").gameObject.AddComponent<PearlSelectableManager>());
         foreach (string button in new[] { "Authors", "Credits", "Patreon", "Account" }) Button(button + "Button", extra.gameObject, button);
         Inactive(extra.gameObject);
 
@@ -147,7 +147,7 @@ public static class GameScene
 
         var patreon = Add<PatreonPage>("Patreon");
         Button("PatreonLink", patreon.gameObject, "Open Patreon");
-        Set(patreon, "patreonCodeButton", Obj("PatreonCodeButton", patreon.gameObject, typeof(Button), typeof(PearlSelectableManager)).GetComponent<PearlSelectableManager>());
+        Set(patreon, "patreonCodeButton", Button("PatreonCodeButton", patreon.gameObject, "I have a code").gameObject.AddComponent<PearlSelectableManager>());
         Set(patreon, "patreonCodeFocus", SubPage("PatreonCodeUI", patreon.gameObject, "CodeField", "SendCodeButton"));
         Inactive(patreon.gameObject);
 

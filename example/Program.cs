@@ -147,7 +147,7 @@ public static class Program
             switch (c)
             {
                 case TMP_Text t when t.enabled: text.Append($" \"{t.text?.Replace("\n", "\\n")}\""); break;
-                case Image i: text.Append($" [image {(i.sprite ? i.sprite.name : "none")}, alpha {i.color.a:0.##}]"); break;
+                case Image i: text.Append($" [image {(i.sprite ? i.sprite.name : "none")}, {i.color}]"); break;
                 case SpriteRenderer r: text.Append($" [sprite {(r.sprite ? r.sprite.name : "none")}, alpha {r.color.a:0.##}]"); break;
                 case Slider s: text.Append($" [value {s.value:0.##}]"); break;
                 case AudioSource a when a.isPlaying: text.Append($" [playing {a.clip?.name}]"); break;

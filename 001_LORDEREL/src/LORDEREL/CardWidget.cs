@@ -33,6 +33,7 @@ namespace LORDEREL
                else
                {
                     descripton.SetText(cardInfo.description);
+                    descripton.enabled = true;
                } 
             }
             if (title)

@@ -85,21 +85,21 @@ namespace LORDEREL
         public static void GetCurrentCards(UnityAction<List<int>> resultAction)
         {
             OnConfirmCurrentCards = resultAction;
-            UnityAction<string> confirmAction = ConfirmCards;
+            UnityAction<string> confirmAction = result => { OnConfirmCurrentCards = resultAction; ConfirmCards(result); };
             string url = "cards/getCurrentCards.php";
             ConnectionWeb.CreateRequestWithResult(ref confirmAction, ref url, true, false, new ContainerString("ID", UserManager.Nickname));
         }
         public static void GetSpecificCards(UnityAction<List<int>> resultAction)
         {
             OnConfirmCurrentCards = resultAction;
-            UnityAction<string> confirmAction = ConfirmCards;
+            UnityAction<string> confirmAction = result => { OnConfirmCurrentCards = resultAction; ConfirmCards(result); };
             string url = "cards/getSpecificCards.php";
             ConnectionWeb.CreateRequestWithResult(ref confirmAction, ref url, true, false, new ContainerString("game", GameManager.NameGame));
         }
         public static void GetGeneralCards(UnityAction<List<int>> resultAction)
         {
             OnConfirmCurrentCards = resultAction;
-            UnityAction<string> confirmAction = ConfirmCards;
+            UnityAction<string> confirmAction = result => { OnConfirmCurrentCards = resultAction; ConfirmCards(result); };
             string url = "cards/getSpecificCards.php";
             ConnectionWeb.CreateRequestWithResult(ref confirmAction, ref url, true, false, new ContainerString("game", "General"));
         }
@@ -107,7 +107,7 @@ namespace LORDEREL
         public static void GetCards(UnityAction<List<CardInfo>> resultAction, UnityAction errorAction, string positions)
         {
             OnConfirmGetCards = resultAction;
-            UnityAction<string> confirmAction = ConfirmGetCard;
+            UnityAction<string> confirmAction = result => { OnConfirmGetCards = resultAction; ConfirmGetCard(result); };
             string url = "cards/getCards.php";
             ConnectionWeb.CreateRequestWithResult(ref confirmAction, ref errorAction, ref url, true, true, new ContainerString("positions", positions), new ContainerString("language", LocalizationManager.Language.ToString().ToLower()));
         }
