@@ -16,6 +16,7 @@ namespace LORDEREL
         float time = 5f;
 
         Queue<CardsPage.CardInfo> cardQueque = new Queue<CardsPage.CardInfo>();
+        bool isShowing;
 
         protected override void Awake()
         {
@@ -38,9 +39,11 @@ namespace LORDEREL
             {
                 cardQueque.Enqueue(cardInfo);
             }
-            // Starting the display on every arrival means a card received while another is showing
-            // starts another timer chain alongside the first.
-            ControlNewCard();
+            // A card received while another is showing waits in the queue for its turn.
+            if (!isShowing)
+            {
+                ControlNewCard();
+            }
         }
 
         void ReadNewCard()
@@ -62,7 +65,8 @@ namespace LORDEREL
 
         void ControlNewCard()
         {
-            if (cardQueque != null && cardQueque.Count > 0)
+            isShowing = cardQueque != null && cardQueque.Count > 0;
+            if (isShowing)
             {
                 ReadNewCard();
             }
