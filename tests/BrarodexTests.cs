@@ -2,7 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using BRARODEX;
+using BRARODEX.Service;
+using BRARODEX.UI;
+using UnityEditor;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -61,5 +65,85 @@ public class BrarodexTests
         PlayerLoop.Run(0.1f);
 
         Assert.Equal(new[] { "a start", "a end", "b start", "b end" }, log);
+    }
+
+    [Fact]
+    public void DoAfterWaitsOnItsHandle()
+    {
+        var handle = new WaitHandle();
+        bool ran = false;
+        IEnumerator Routine()
+        {
+            ran = true;
+            yield break;
+        }
+
+        new GameObject("runner").AddComponent<MonoBehaviour>().StartCoroutine(Coroutines.DoAfter(handle, Routine()));
+        PlayerLoop.Run(0.1f);
+        Assert.False(ran);
+        handle.Complete();
+        PlayerLoop.Run(0.02f);
+        Assert.True(ran);
+    }
+
+    public interface IClock { }
+
+    public class Clock : SRDependencyServiceBase<IClock>, IClock
+    {
+        public static readonly WaitHandle Power = new WaitHandle();
+        protected override IEnumerable<WaitHandle> GetDependencies() { yield return Power; }
+    }
+
+    public class Weather : SRSceneServiceBase<Weather.Impl, Weather.Impl>
+    {
+        public class Impl : MonoBehaviour { }
+    }
+
+    [Fact]
+    public void ServicesAreSetUpOnceTheirDependenciesAreReady()
+    {
+        Clock clock = SRServiceManager.GetService<Clock>();
+        Assert.Same(clock, SRServiceManager.GetService<Clock>());
+        PlayerLoop.Run(0.1f);
+        Assert.Null(Clock.Instance);
+        Clock.Power.Complete();
+        PlayerLoop.Run(0.02f);
+        Assert.Same(clock, Clock.Instance);
+        Object.Destroy(clock.gameObject);
+        Assert.Null(Clock.Instance);
+
+        SRServiceManager.GetService<Weather>();
+        PlayerLoop.Run(0.02f);
+        Assert.Equal("SRServices", Weather.Instance.transform.parent.name);
+        Assert.NotSame(SRServiceManager.GetService<Weather>(), Weather.Instance);
+    }
+
+    [Fact]
+    public void StyleInspectorsButtonsRefreshAndRecalculate()
+    {
+        var sheet = ScriptableObject.CreateInstance<StyleSheet>();
+        var style = new StyleSheet.Style { key = "title", color = new Color(1f, 0f, 0f) };
+        var styles = new List<StyleSheet.Style> { style };
+        PlayerLoop.SetField(sheet, "styles", styles);
+        StyleComponent Styled()
+        {
+            var component = new GameObject("styled", typeof(Image)).AddComponent<StyleComponent>();
+            PlayerLoop.SetField(component, "styleSheet", sheet);
+            PlayerLoop.SetField(component, "styleKey", "title");
+            component.RefreshMode = StyleComponent.RefreshModes.Manual;
+            return component;
+        }
+
+        StyleComponent a = Styled(), b = Styled();
+        Assert.Contains("[Refresh now]\n  clicked", InspectorWindow.Show("Refresh now", a, b));
+        Assert.All(new[] { a, b }, c => Assert.Equal(style.color, c.GetComponent<Image>().color));
+        a.RefreshMode = b.RefreshMode = StyleComponent.RefreshModes.AsNeeded;
+        Assert.Contains("[Refresh now] (greyed)", InspectorWindow.Show("Refresh now", a, b));
+
+        var added = new StyleSheet.Style { key = "body" };
+        styles.Add(added);
+        Assert.Null(sheet.GetStyle("body"));
+        Assert.Contains("clicked [Recalculate]", InspectorWindow.Show("Recalculate", sheet));
+        Assert.Same(added, sheet.GetStyle("body"));
     }
 }
