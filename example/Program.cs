@@ -23,6 +23,7 @@ public static class Program
             return;
         }
 
+        Application.companyName = "BramedexGameDeveloper";
         bool quit = false;
         Application.quitting += () => quit = true;
         using var server = new Backend.GameServer(System.IO.Path.Combine(AppContext.BaseDirectory, "server-users.json"));
@@ -138,24 +139,28 @@ public static class Program
         return text.ToString();
     }
 
-    private static void Dump(GameObject go, int depth, StringBuilder text)
+    /// <summary>Writes the object if it or an active child shows something.</summary>
+    private static bool Dump(GameObject go, int depth, StringBuilder text)
     {
-        if (!go.activeInHierarchy) return;
-        text.Append(new string(' ', depth * 2)).Append(go.name);
+        if (!go.activeInHierarchy) return false;
+        var line = new StringBuilder();
         foreach (Component c in go.GetComponents<Component>())
         {
             switch (c)
             {
-                case TMP_Text t when t.enabled: text.Append($" \"{t.text?.Replace("\n", "\\n")}\""); break;
-                case Image i: text.Append($" [image {(i.sprite ? i.sprite.name : "none")}, {i.color}]"); break;
-                case SpriteRenderer r: text.Append($" [sprite {(r.sprite ? r.sprite.name : "none")}, alpha {r.color.a:0.##}]"); break;
-                case Slider s: text.Append($" [value {s.value:0.##}]"); break;
-                case AudioSource a when a.isPlaying: text.Append($" [playing {a.clip?.name}]"); break;
+                case TMP_Text t when t.enabled: line.Append($" \"{t.text?.Replace("\n", "\\n")}\""); break;
+                case Image i: line.Append($" [image {(i.sprite ? i.sprite.name : "none")}, {i.color}]"); break;
+                case SpriteRenderer r: line.Append($" [sprite {(r.sprite ? r.sprite.name : "none")}, alpha {r.color.a:0.##}]"); break;
+                case Slider s: line.Append($" [value {s.value:0.##}]"); break;
+                case AudioSource a when a.isPlaying: line.Append($" [playing {a.clip?.name}]"); break;
             }
-            if (c is Selectable sel && !sel.interactable) text.Append(" (not interactable)");
+            if (c is Selectable sel && !sel.interactable) line.Append(" (not interactable)");
         }
-        if (EventSystem.current && EventSystem.current.currentSelectedGameObject == go) text.Append(" <selected>");
-        text.AppendLine();
-        foreach (Transform child in go.transform) Dump(child.gameObject, depth + 1, text);
+        if (EventSystem.current && EventSystem.current.currentSelectedGameObject == go) line.Append(" <selected>");
+        var children = new StringBuilder();
+        bool shows = line.Length > 0;
+        foreach (Transform child in go.transform) shows |= Dump(child.gameObject, depth + 1, children);
+        if (shows) text.Append(new string(' ', depth * 2)).Append(go.name).Append(line).AppendLine().Append(children);
+        return shows;
     }
 }
