@@ -20,7 +20,7 @@ public class CardsTests : GameTest
         Frames();
         Assert.Equal(new[] { 0, 1, 2 }, Shown());
         Assert.Contains("Card1 [image 1x1, RGBA(1, 1, 1, 1)]\n      Title \"The Lord\"", Screen.Replace("\r", ""));
-        Assert.Contains("Card2 [image locked, RGBA(1, 1, 1, 1)]\n      Title\n      Description \"Carries the banner.\"", Screen.Replace("\r", ""));
+        Assert.Contains("Card2 [image locked, RGBA(1, 1, 1, 1)]\n      Description \"Carries the banner.\"", Screen.Replace("\r", ""));
         Assert.False(Active("LeftArrow"));
         page.ClickRightArrow();
         page.ClickRightArrow();
