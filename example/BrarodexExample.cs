@@ -59,7 +59,7 @@ public static class BrarodexExample
         Console.WriteLine($"Clock service: Instance set before its dependency: {Clock.Instance != null}; same service again: {SRServiceManager.GetService<Clock>() == clock}");
         Clock.Power.Complete();
         PlayerLoop.Run(0.1f);
-        Console.WriteLine($"Clock service: Instance set after its dependency: {Clock.Instance == clock}");
+        Console.WriteLine($"Clock service: Instance set after its dependency: {ReferenceEquals(Clock.Instance, clock)}");
         SRServiceManager.GetService<Weather>();
         PlayerLoop.Run(0.1f);
         Console.WriteLine($"Weather service: Instance is the loaded child '{Weather.Instance.name}' under '{Weather.Instance.transform.parent.name}'");

@@ -86,36 +86,24 @@ public class BrarodexTests
         Assert.True(ran);
     }
 
-    public interface IClock { }
-
-    public class Clock : SRDependencyServiceBase<IClock>, IClock
-    {
-        public static readonly WaitHandle Power = new WaitHandle();
-        protected override IEnumerable<WaitHandle> GetDependencies() { yield return Power; }
-    }
-
-    public class Weather : SRSceneServiceBase<Weather.Impl, Weather.Impl>
-    {
-        public class Impl : MonoBehaviour { }
-    }
-
     [Fact]
     public void ServicesAreSetUpOnceTheirDependenciesAreReady()
     {
-        Clock clock = SRServiceManager.GetService<Clock>();
-        Assert.Same(clock, SRServiceManager.GetService<Clock>());
+        // The example's services: Clock waits on its Power handle, Weather loads its implementation as a child.
+        var clock = SRServiceManager.GetService<BrarodexExample.Clock>();
+        Assert.Same(clock, SRServiceManager.GetService<BrarodexExample.Clock>());
         PlayerLoop.Run(0.1f);
-        Assert.Null(Clock.Instance);
-        Clock.Power.Complete();
+        Assert.Null(BrarodexExample.Clock.Instance);
+        BrarodexExample.Clock.Power.Complete();
         PlayerLoop.Run(0.02f);
-        Assert.Same(clock, Clock.Instance);
+        Assert.Same(clock, BrarodexExample.Clock.Instance);
         Object.Destroy(clock.gameObject);
-        Assert.Null(Clock.Instance);
+        Assert.Null(BrarodexExample.Clock.Instance);
 
-        SRServiceManager.GetService<Weather>();
+        SRServiceManager.GetService<BrarodexExample.Weather>();
         PlayerLoop.Run(0.02f);
-        Assert.Equal("SRServices", Weather.Instance.transform.parent.name);
-        Assert.NotSame(SRServiceManager.GetService<Weather>(), Weather.Instance);
+        Assert.Equal("SRServices", BrarodexExample.Weather.Instance.transform.parent.name);
+        Assert.NotSame(SRServiceManager.GetService<BrarodexExample.Weather>(), BrarodexExample.Weather.Instance);
     }
 
     [Fact]

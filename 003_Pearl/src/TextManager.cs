@@ -72,7 +72,6 @@ namespace Pearl
     {
         public int size;
         public bool bold;
-        public bool italic;
     }
 
     public static class LocalizationManager

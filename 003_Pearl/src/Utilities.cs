@@ -178,7 +178,6 @@ namespace Pearl
         public static string InsertTextData(this string text, TextData data)
         {
             text = data.bold ? $"<b>{text}</b>" : text;
-            text = data.italic ? $"<i>{text}</i>" : text;
             return data.size > 0 ? $"<size={data.size}>{text}</size>" : text;
         }
 

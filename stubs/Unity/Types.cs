@@ -47,9 +47,9 @@ namespace UnityEngine
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : _random.Next(minInclusive, maxExclusive);
     }
 
-    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, WebGLPlayer }
+    public enum RuntimePlatform { LinuxPlayer, WebGLPlayer }
     public enum SystemLanguage { English, Spanish }
-    public enum KeyCode { None, Escape, Return, Space, LeftArrow, RightArrow, UpArrow, DownArrow }
+    public enum KeyCode { None, Escape }
 
     public static class Debug
     {
@@ -147,11 +147,9 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, name = $"{texture.width}x{texture.height}" };
+            new Sprite { texture = texture, name = $"{texture.width}x{texture.height}" };
     }
 
     public class SpriteRenderer : Component
