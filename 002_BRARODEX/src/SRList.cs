@@ -44,6 +44,11 @@ namespace BRARODEX
 
         [SerializeField] private T[] _items;
 
+        /// <summary>
+        /// Serialized by Unity with the scene, so contents survive save and load.
+        /// </summary>
+        [SerializeField, UsedImplicitly, PublicAPI] private List<T> _list = new List<T>();
+
         public void Sort()
         {
             Data.Sort();

@@ -1,4 +1,5 @@
-// Stand-in for the CustomInspector asset: the dictionary drawers (they draw each field as the default drawer does).
+// Stand-in for the CustomInspector asset: the dictionary drawers (they draw each field as the default drawer does), and
+// Game.ShopDictionary, the dictionary type that Pearl's drawer is for.
 using System;
 using System.Collections.Generic;
 
