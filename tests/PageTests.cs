@@ -174,13 +174,18 @@ public class PageTests : GameTest
     }
 
     [Fact]
-    public void ConditionTasksFollowTheSettingsAndGuardTheLoginPage()
+    public void ConditionTasksGuardTheLoginPageAtStart()
     {
-        Assert.True(new BramedexAccountsCheck().Check() && new UserAccountCheck().Check());
         Assert.True(Active("LoginPage"));
-        PlayerLoop.SetField(Get<SpecificGameManager>("GameManager"), "useBramedexAccounts", false);
-        PlayerLoop.SetField(Get<UserManager>("UserManager"), "useAccount", false);
-        Assert.False(new BramedexAccountsCheck().Check());
+        PlayerLoop.Reset();
+        GameScene.Build(Server.Address);
+        PlayerLoop.SetField(Object.FindObjectOfType<UserManager>(), "useAccount", false);
         Assert.False(new UserAccountCheck().Check());
+        Assert.True(new BramedexAccountsCheck().Check());
+        Frames();
+        Assert.True(Active("Menu"));
+        Assert.False(Active("LoginPage"));
+        PlayerLoop.SetField(Object.FindObjectOfType<SpecificGameManager>(), "useBramedexAccounts", false);
+        Assert.False(new BramedexAccountsCheck().Check());
     }
 }
