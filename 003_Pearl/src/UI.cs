@@ -194,13 +194,9 @@ namespace Pearl.UI
 
         public UnityEvent<string> onValueChanged = new UnityEvent<string>();
 
-        public void Next() => Change(1);
-
-        public void Previous() => Change(-1);
-
-        private void Change(int delta)
+        public void Next()
         {
-            index = MathfExtend.ChangeInCircle(index, delta, values.Length);
+            index = MathfExtend.ChangeInCircle(index, 1, values.Length);
             GetComponent<TMP_Text>()?.SetText(values[index]);
             onValueChanged.Invoke(values[index]);
         }

@@ -1,4 +1,4 @@
-// Stand-in for the CustomInspector asset: the dictionary drawers (they draw each field as the default drawer does), and
+// Stand-in for the CustomInspector asset: the dictionary drawers (they draw nothing here), and
 // Game.ShopDictionary, the dictionary type that Pearl's drawer is for.
 using System;
 using System.Collections.Generic;

@@ -6,10 +6,8 @@ namespace NodeCanvas.Framework
     [Serializable]
     public abstract class ConditionTask
     {
-        public bool invert;
-
         /// <summary>What a state graph calls to test the condition.</summary>
-        public bool Check() => OnCheck() != invert;
+        public bool Check() => OnCheck();
 
         protected abstract bool OnCheck();
     }

@@ -92,8 +92,7 @@ namespace UnityEditor
     public abstract class PropertyDrawer
     {
         public UnityEngine.PropertyAttribute attribute { get; internal set; }
-        public virtual void OnGUI(UnityEngine.Rect position, SerializedProperty property, UnityEngine.GUIContent label) =>
-            InspectorWindow.Line($"{label.text}: {property.serializedObject.targetObject.GetType().GetField(property.name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(property.serializedObject.targetObject)}");
+        public virtual void OnGUI(UnityEngine.Rect position, SerializedProperty property, UnityEngine.GUIContent label) { }
     }
 
     public class SerializedObject

@@ -42,8 +42,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random _random = new System.Random();
-        public static void InitState(int seed) => _random = new System.Random(seed);
+        private static readonly System.Random _random = new System.Random();
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : _random.Next(minInclusive, maxExclusive);
     }
 
