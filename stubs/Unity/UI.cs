@@ -8,25 +8,14 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public class UnityEvent
-    {
-        private readonly List<UnityAction> _listeners = new List<UnityAction>();
-        public void AddListener(UnityAction call) => _listeners.Add(call);
-        public void RemoveListener(UnityAction call) => _listeners.Remove(call);
-        public void Invoke() => _listeners.ToArray().ForEach(l => l());
-    }
-
     public class UnityEvent<T0>
     {
         private readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => _listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => _listeners.Remove(call);
-        public void Invoke(T0 arg0) => _listeners.ToArray().ForEach(l => l(arg0));
-    }
-
-    internal static class ArrayExtensions
-    {
-        internal static void ForEach<T>(this T[] items, System.Action<T> action) => System.Array.ForEach(items, action);
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> listener in _listeners.ToArray()) listener(arg0);
+        }
     }
 }
 
