@@ -7,17 +7,23 @@ public class CardsTests : GameTest
 {
     private static int[] Shown() => Enumerable.Range(1, 3).Where(i => Active("Card" + i)).Select(i => Get<CardWidget>("Card" + i).Card.position).ToArray();
 
+    /// <summary>Logs in a user who owns the card, and opens the cards page on all the cards.</summary>
+    private CardsPage OpenAllCards(string nickname, int owned)
+    {
+        Register(nickname);
+        Server.Find(nickname).Cards.Add(owned);
+        WebManager.SendLogin(null, null, false, nickname, "pw-" + nickname);
+        Open("Extra", "Cards");
+        var page = Get<CardsPage>("Cards");
+        page.SetAllType();
+        Frames();
+        return page;
+    }
+
     [Fact]
     public void FiltersListTheirOwnCardsAndArrowsPage()
     {
-        Register("ivy");
-        Server.Find("ivy").Cards.Add(0);
-        WebManager.SendLogin(null, null, false, "ivy", "pw-ivy");
-        Open("Extra", "Cards");
-        var page = Get<CardsPage>("Cards");
-
-        page.SetAllType();
-        Frames();
+        CardsPage page = OpenAllCards("ivy", 0);
         Assert.Equal(new[] { 0, 1, 2 }, Shown());
         Assert.Contains("Card1 [image 1x1, RGBA(1, 1, 1, 1)]\n      Title \"The Lord\"", Screen.Replace("\r", ""));
         Assert.Contains("Card2 [image locked, RGBA(1, 1, 1, 1)]\n      Description \"Carries the banner.\"", Screen.Replace("\r", ""));
@@ -46,13 +52,7 @@ public class CardsTests : GameTest
     [Fact]
     public void LongDescriptionOpensForAnOwnedCardAndCloses()
     {
-        Register("jo");
-        Server.Find("jo").Cards.Add(1);
-        WebManager.SendLogin(null, null, false, "jo", "pw-jo");
-        Open("Extra", "Cards");
-        var page = Get<CardsPage>("Cards");
-        page.SetAllType();
-        Frames();
+        CardsPage page = OpenAllCards("jo", 1);
 
         Get<CardWidget>("Card1").ViewCard();
         Assert.False(Active("BigDescription"));
