@@ -95,7 +95,6 @@ public static class GameScene
         var manager = Add<SpecificGameManager>("GameManager");
         Add<UserManager>("UserManager");
         Set(Add<CardsSpecificManager>("CardsManager"), "numberCardPee", 2);
-        Add<SpecificLevelManager>("LevelManager");
         Add<EventSystem>("EventSystem");
         Add<QuitGameOnKeypress>("QuitGame");
         var music = Add<AudioSource>("Music");
@@ -191,6 +190,7 @@ public static class GameScene
         fade.GetComponent<SpriteRenderer>().sprite = Sprite("square");
         Set(fade.GetComponent<AnimationFadeManager>(), "spritesDictionary", new StringSpriteDictionary { ["square"] = Sprite("square"), ["circle"] = Sprite("circle") });
         Button("PauseButton", game, "Pause");
+        Add<SpecificLevelManager>("LevelManager", game);
         Inactive(game);
 
         var pause = Add<HUBPausePage>("Pause");

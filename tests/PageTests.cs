@@ -94,7 +94,7 @@ public class PageTests : GameTest
     }
 
     [Fact]
-    public void PauseAndResumeSetTimeScaleAndThePauseEvent()
+    public void PauseResumeAndLeavingTheGameSetTimeScaleAndThePauseEvent()
     {
         var raised = new List<bool>();
         UnityEngine.Events.UnityAction<bool> onPause = raised.Add;
@@ -111,6 +111,20 @@ public class PageTests : GameTest
         Assert.True(Active("Game"));
         Assert.Equal(new[] { true, false }, raised);
         PearlEventsManager.RemoveAction("Pause", onPause);
+
+        Get<GenericPage>("Game").Pause(true);
+        Get<HUBPausePage>("Pause").ReturnMenu();
+        Assert.Equal(1f, Time.timeScale);
+        Open("Play");
+        Get<GenericPage>("Game").Pause(true);
+        Get<HUBPausePage>("Pause").Restart();
+        Frames();
+        Assert.Equal(1f, Time.timeScale);
+        Get<SpecificLevelManager>("LevelManager").GameOver();
+        Open("Menu", "Play");
+        Get<GenericPage>("Game").Pause(true);
+        Assert.True(Active("Pause"));
+        Assert.Equal(0f, Time.timeScale);
     }
 
     [Fact]

@@ -123,7 +123,8 @@ namespace Pearl
     }
 
     /// <summary>
-    /// The level being played: pause, resume and game over.
+    /// The level being played: pause, resume and game over. It sits on the level's page, and each time the level is
+    /// shown (a new game, or the return from the pause) it is in game.
     /// </summary>
     public abstract class LevelManager : PearlBehaviour
     {
@@ -136,18 +137,18 @@ namespace Pearl
 
         protected StateLevelEnum stateLevel;
 
-        protected override void Start()
+        protected override void OnEnable()
         {
-            base.Start();
+            base.OnEnable();
             stateLevel = StateLevelEnum.InGame;
         }
 
         /// <summary>
-        /// Pauses or resumes the level; typePause tells why ("exitGame" when the game is left).
+        /// Pauses or resumes the level, which the pause page hides; typePause tells why ("exitGame" when the game is left).
         /// </summary>
         public static void SetPause(bool pause, string typePause = "")
         {
-            if (Singleton<LevelManager>.GetIstance(out LevelManager level, false, null))
+            if (Singleton<LevelManager>.GetIstance(out LevelManager level, true, null))
             {
                 if (pause)
                 {

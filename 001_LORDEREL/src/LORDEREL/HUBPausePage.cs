@@ -42,9 +42,18 @@ namespace LORDEREL
             Pause(false);
         }
 
-        public void ReturnMenu() => ChangeLabel("Menu");
+        public void ReturnMenu()
+        {
+            LevelManager.SetPause(false, "exitGame");
+            ChangeLabel("Menu");
+        }
 
-        public void Restart() => ChangeLabel("Restart");
+        public void Restart()
+        {
+            LevelManager.SetPause(false, "exitGame");
+            ChangeLabel("Restart");
+        }
+
         private void ChooseYesForReturnMenu()
         {
             GameManager.SaveOption();
