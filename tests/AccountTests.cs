@@ -76,9 +76,12 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void LogOffThroughTheChoiceDialogAndDeleteTheAccount()
+    public void LogOffThroughTheChoiceDialogClearsTheUserAndDeleteTheAccount()
     {
         Register("finn");
+        Server.SetMember("finn");
+        Server.Find("finn").Cards.Add(2);
+        WebManager.SendLogin(null, null, false, "finn", "pw-finn");
         Open("Extra", "Account");
         var page = Get<LoginSystemPage>("AccountPage");
         Assert.True(Active("ButtonsOnline"));
@@ -91,7 +94,11 @@ public class AccountTests : GameTest
         Get<QuestionChoiseUIManager>("ChoiseUI").Yes();
         Frames();
         Assert.False(UserManager.IsLogged);
+        Assert.False(UserManager.IsPatreonMember);
         Assert.True(Active("ButtonsOffline"));
+        CardsSpecificManager.AddCardPee(70);
+        Frames();
+        Assert.Contains("TitleCard \"The Well\"", Screen);
 
         WebManager.SendLogin(null, null, false, "finn", "pw-finn");
         Frames();

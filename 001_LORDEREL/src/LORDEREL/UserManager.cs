@@ -224,6 +224,8 @@ namespace LORDEREL
             nickname = "";
             password = "";
             isLogged = false;
+            isPatreonMember = false;
+            _currentCards = new List<int>();
 
             if (_auxCards != null)
             {
