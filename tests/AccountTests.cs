@@ -126,6 +126,8 @@ public class AccountTests : GameTest
         Frames();
         Assert.Contains("The code was refused", Screen);
         Assert.False(UserManager.IsPatreonMember);
+        page.BackPatreonCodeUI();
+        Assert.False(Active("PatreonCodeUI"));
 
         Server.SetMember("gus");
         WebManager.SendLogin(null, null, false, "gus", "pw-gus");

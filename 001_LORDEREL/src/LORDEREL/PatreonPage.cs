@@ -97,6 +97,7 @@ namespace LORDEREL
         /// </summary>
         public void BackPatreonCodeUI()
         {
+            if (patreonCodeFocus) { patreonCodeFocus.LeaveFocus(); }
             FocusManager.DownLayer();
             FocusManager.RestoreFocusSaved();
         }
