@@ -7,17 +7,15 @@ public class CardsTests : GameTest
 {
     private static int[] Shown() => Enumerable.Range(1, 3).Where(i => Active("Card" + i)).Select(i => Get<CardWidget>("Card" + i).Card.position).ToArray();
 
-    /// <summary>Logs in a user who owns the card, and opens the cards page on all the cards.</summary>
+    /// <summary>Logs in a user who owns the card, and opens the cards page, which first shows all the cards.</summary>
     private CardsPage OpenAllCards(string nickname, int owned)
     {
         Register(nickname);
         Server.Find(nickname).Cards.Add(owned);
         WebManager.SendLogin(null, null, false, nickname, "pw-" + nickname);
         Open("Extra", "Cards");
-        var page = Get<CardsPage>("Cards");
-        page.SetAllType();
         Frames();
-        return page;
+        return Get<CardsPage>("Cards");
     }
 
     [Fact]

@@ -138,15 +138,21 @@ namespace LORDEREL
         {
             _positionGeneralGameCards = list;
             _positionGeneralGameCards?.Sort();
+            RefreshPage();
         }
 
         private void GetSpecificCards(List<int> list)
         {
             _positionSpecificGameCards = list;
             _positionSpecificGameCards?.Sort();
+            RefreshPage();
         }
-        // CALLBACK
-        private void GetTotalNumberCards(int result) => _totalNumberCards = result;
+        // CALLBACK: each answer shows the cards it brings
+        private void GetTotalNumberCards(int result)
+        {
+            _totalNumberCards = result;
+            RefreshPage();
+        }
 
         public override void RefreshPage()
         {
