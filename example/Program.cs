@@ -44,7 +44,8 @@ public static class Program
                     PlayerLoop.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                     continue;
                 case "key":
-                    Input.PressKey(Enum.Parse<KeyCode>(words[1], true));
+                    if (Enum.TryParse(words[1], true, out KeyCode key)) Input.PressKey(key);
+                    else Console.WriteLine($"no key '{words[1]}'");
                     break;
                 case "axis":
                     Input.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
