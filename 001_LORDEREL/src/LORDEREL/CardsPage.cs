@@ -147,7 +147,7 @@ namespace LORDEREL
             _positionSpecificGameCards?.Sort();
             RefreshPage();
         }
-        // CALLBACK: each answer shows the cards it brings
+        // CALLBACK
         private void GetTotalNumberCards(int result)
         {
             _totalNumberCards = result;
