@@ -16,7 +16,7 @@ public class BrarodexTests
     public BrarodexTests() => PlayerLoop.Reset();
 
     [Fact]
-    public void SRListKeepsItemsAcrossSerializationAndReloadsOutsidePlayMode()
+    public void SRListKeepsItemsAcrossSerializationAndChangesOutsidePlayMode()
     {
         var list = new SRList<int> { 1, 2 };
         list.OnBeforeSerialize();
@@ -27,7 +27,8 @@ public class BrarodexTests
         {
             Application.isPlaying = false;
             list.Add(3);
-            Assert.Equal(new[] { 1, 2 }, list.ToArray());
+            list[0] = 4;
+            Assert.Equal(new[] { 4, 2, 3 }, list.ToArray());
         }
         finally
         {

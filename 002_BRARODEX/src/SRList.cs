@@ -159,12 +159,12 @@ namespace BRARODEX
 
 
         /// <summary>
-        /// Outside play mode every access reloads from _items, so the serialized array replaces
-        /// list changes not yet copied into it.
+        /// Outside play mode the first access loads the list from _items; later changes stay in the list
+        /// until OnBeforeSerialize copies them into _items.
         /// </summary>
         private void AwakeEditor()
         {
-            if (!Application.isPlaying)
+            if (!Application.isPlaying && _backing == null)
             {
                 OnAfterDeserialize();
             }
