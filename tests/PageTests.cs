@@ -191,6 +191,7 @@ public class PageTests : GameTest
     public void ConditionTasksGuardTheLoginPageAtStart()
     {
         Assert.True(Active("LoginPage"));
+        Register("alice");
         PlayerLoop.Reset();
         GameScene.Build(Server.Address);
         PlayerLoop.SetField(Object.FindObjectOfType<UserManager>(), "useAccount", false);
@@ -199,6 +200,9 @@ public class PageTests : GameTest
         Frames();
         Assert.True(Active("Menu"));
         Assert.False(Active("LoginPage"));
+        Object.FindObjectsOfType<LoginSystemPage>(true).First(page => page.name == "LoginPage").gameObject.SetActive(true);
+        Frames();
+        Assert.False(UserManager.IsLogged);
         PlayerLoop.SetField(Object.FindObjectOfType<SpecificGameManager>(), "useBramedexAccounts", false);
         Assert.False(new BramedexAccountsCheck().Check());
     }

@@ -89,13 +89,13 @@ namespace LORDEREL
                 return;
             }
 
-            _aux = 0;
-
             if (_isPlaying)
             {
                 _linkedTween.ForceFinish();
                 _thisTween.ForceFinish();
             }
+
+            _aux = 0;
 
             _isPlaying = true;
 

@@ -147,7 +147,7 @@ namespace LORDEREL
         {
             switch (linkInfo.ID)
             {
-                case "ixleria": Application.OpenURL("www.artist-one.example"); break;
+                case "ixleria": Application.OpenURL("https://www.artist-one.example"); break;
                 case "@ixleria": Application.OpenURL("https://www.instagram.com/sample.artist.one/"); break;
                 case "BelradorYT": Application.OpenURL("https://www.youtube.com/c/SampleArtistTwo"); break;
                 case "BelradorFB": Application.OpenURL("https://www.facebook.com/sampleartisttwo"); break;

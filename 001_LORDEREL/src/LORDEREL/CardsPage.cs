@@ -156,7 +156,7 @@ namespace LORDEREL
 
         public override void RefreshPage()
         {
-            if (_currentPositionView == null || _positionSpecificGameCards == null || _currentCardsView == null)
+            if (_currentPositionView == null || _positionSpecificGameCards == null || _positionGeneralGameCards == null || _currentCardsView == null)
             {
                 return;
             }

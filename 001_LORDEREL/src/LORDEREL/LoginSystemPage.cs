@@ -58,6 +58,7 @@ namespace LORDEREL
             if(loginType == LoginType.Init && !UserManager.UseAccount)
             {
                 Exit();
+                return;
             }
             _nickname = UserManager.Nickname;
             _password = UserManager.Password;
