@@ -93,7 +93,7 @@ namespace LORDEREL
             }
             else
             {
-                GeneralUIManager.OpenPage(this as GenericPage, loginMenu, null, logoffButton);
+                GeneralUIManager.OpenPage(this as GenericPage, loginInit, null, login);
                 exitButton.SetActive(true);
                 logoffButton.SetActive(false);
             }
@@ -101,12 +101,13 @@ namespace LORDEREL
 
         public void DeletePress()
         {
-            WebManager.SendDeleteAccount(() => { });
-
-            UserManager.Logoff();
-            GeneralUIManager.OpenPage(this as GenericPage, loginInit, null, login);
-            exitButton.SetActive(true);
-            logoffButton.SetActive(false);
+            WebManager.SendDeleteAccount(() =>
+                {
+                    UserManager.Logoff();
+                    GeneralUIManager.OpenPage(this as GenericPage, loginInit, null, login);
+                    exitButton.SetActive(true);
+                    logoffButton.SetActive(false);
+                }, () => OnErrorAction("DeleteAccountInvalid"));
         }
 
         public void OpenLoginUI()
@@ -157,6 +158,11 @@ namespace LORDEREL
                     GeneralUIManager.OpenPage(loginInit, loginInit);
                     OnErrorAction("CheckEmail");
                     loginRegisterUI.transform.Find("ChangeOpen").GetComponent<Button>().interactable = true;
+                }, () =>
+                {
+                    SpecificSoundHelper.PlayFade("UI_Universal_Door01_Close");
+                    OnErrorAction("RegisterInvalid");
+                    loginRegisterUI.transform.Find("ChangeOpen").GetComponent<Button>().interactable = true;
                 }, nickname, email, password);
         }
 
@@ -168,6 +174,11 @@ namespace LORDEREL
                     SpecificSoundHelper.PlayFade("UI_Universal_Door02_Close");
                     GeneralUIManager.OpenPage(loginInit, loginInit);
                     OnErrorAction("CheckEmail");
+                    loginLostPasswordUI.transform.Find("ChangeOpen").GetComponent<Button>().interactable = true;
+                }, () =>
+                {
+                    SpecificSoundHelper.PlayFade("UI_Universal_Door01_Close");
+                    OnErrorAction("LostPasswordInvalid");
                     loginLostPasswordUI.transform.Find("ChangeOpen").GetComponent<Button>().interactable = true;
                 }, email);
         }

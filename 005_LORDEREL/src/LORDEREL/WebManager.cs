@@ -49,7 +49,7 @@ namespace LORDEREL
             };
         }
 
-        public static void SendLostPassword(UnityEngine.Events.UnityAction resultAction, in string email)
+        public static void SendLostPassword(UnityEngine.Events.UnityAction resultAction, UnityEngine.Events.UnityAction errorAction, in string email)
         {
             WWWForm form = new WWWForm();
             form.AddField("email", email);
@@ -61,11 +61,15 @@ namespace LORDEREL
                 {
                     resultAction();
                 }
+                else
+                {
+                    errorAction();
+                }
                 request.Dispose();
             };
         }
 
-        public static void SendDeleteAccount(UnityEngine.Events.UnityAction resultAction)
+        public static void SendDeleteAccount(UnityEngine.Events.UnityAction resultAction, UnityEngine.Events.UnityAction errorAction)
         {
             var request = UnityWebRequest.Get("https://backend.example/deleteAccount");
             string formString = UserManager.Email + ";" + UserManager.Password;
@@ -78,11 +82,15 @@ namespace LORDEREL
                 {
                     resultAction();
                 }
+                else
+                {
+                    errorAction();
+                }
                 request.Dispose();
             };
         }
 
-        public static void SendRegister(UnityEngine.Events.UnityAction resultAction, in string nickname, in string email, in string password)
+        public static void SendRegister(UnityEngine.Events.UnityAction resultAction, UnityEngine.Events.UnityAction errorAction, in string nickname, in string email, in string password)
         {
             WWWForm form = new WWWForm();
             form.AddField("nickname", nickname);
@@ -95,6 +103,10 @@ namespace LORDEREL
                 if (request.result == UnityWebRequest.Result.Success)
                 {
                     resultAction();
+                }
+                else
+                {
+                    errorAction();
                 }
                 request.Dispose();
             };
@@ -276,6 +288,7 @@ namespace LORDEREL
 
         public static void ConfirmCards(string result)
         {
+            UserManager.CurrentCards = JsonConvert.DeserializeObject<List<int>>(result) ?? UserManager.CurrentCards;
             StorageManager.Save(UserManager.UserManagerData, UserManager.userInfo);
         }
 
