@@ -1,4 +1,5 @@
 using Pearl;
+using Pearl.Events;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -59,7 +60,7 @@ namespace LORDEREL
        {
             if (_cardInfo.active)
             {
-                Pearl.Events.PearlEventsManager.CallEvent("setLongDescriptionCard", default(Pearl.Events.PearlEventType), _cardInfo.longDescription);
+                PearlEventsManager.CallEvent("setLongDescriptionCard", PearlEventType.Normal, _cardInfo.longDescription);
             } 
        }
    }

@@ -11,10 +11,7 @@ namespace LORDEREL
 
         public static bool GetIstance(out CardsSpecificManager result)
         {
-            bool allowInactives = false;
-            string callerNameForError = null;
-
-            return Singleton<CardsSpecificManager>.GetIstance(out result, allowInactives, callerNameForError);
+            return Singleton<CardsSpecificManager>.GetIstance(out result, allowInactives: false, callerNameForError: null);
         }
 
         protected override void Start()

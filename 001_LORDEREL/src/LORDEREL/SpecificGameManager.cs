@@ -19,10 +19,7 @@ namespace LORDEREL
 
         public static new bool GetIstance(out SpecificGameManager result)
         {
-            bool allowInactives = false;
-            string callerNameForError = null;
-
-            return Singleton<SpecificGameManager>.GetIstance(out result, allowInactives, callerNameForError);
+            return Singleton<SpecificGameManager>.GetIstance(out result, allowInactives: false, callerNameForError: null);
         }
     }
 }

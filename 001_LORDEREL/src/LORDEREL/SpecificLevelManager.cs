@@ -10,16 +10,14 @@ namespace LORDEREL
         {
             base.Start();
 
-            string keyName = "finishGame";
-            PearlEventsManager.AddAction<int>(keyName, OnFinishGame);
+            PearlEventsManager.AddAction<int>("finishGame", OnFinishGame);
         }
 
         protected override void OnDestroy()
         {
             base.OnDestroy();
 
-            string keyName = "finishGame";
-            PearlEventsManager.RemoveAction<int>(keyName, OnFinishGame);
+            PearlEventsManager.RemoveAction<int>("finishGame", OnFinishGame);
         }
 
         private void OnFinishGame(int countPee)

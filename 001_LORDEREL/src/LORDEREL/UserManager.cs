@@ -150,8 +150,7 @@ namespace LORDEREL
         {
             base.Awake();
 
-            string keyName = "InternetReachability";
-            PearlEventsManager.AddAction<bool>(keyName, OnInternetReachability);
+            PearlEventsManager.AddAction<bool>("InternetReachability", OnInternetReachability);
         }
 
         protected override void Start()
@@ -164,10 +163,7 @@ namespace LORDEREL
 
         public static bool GetIstance(out UserManager result)
         {
-            bool allowInactives = false;
-            string callerNameForError = null;
-
-            return Singleton<UserManager>.GetIstance(out result, allowInactives, callerNameForError);
+            return Singleton<UserManager>.GetIstance(out result, allowInactives: false, callerNameForError: null);
         }
 
         public static void Login(string email, string nickname, string password)
@@ -214,8 +210,7 @@ namespace LORDEREL
         {
             base.OnDestroy();
 
-            string keyName = "InternetReachability";
-            PearlEventsManager.RemoveAction<bool>(keyName, OnInternetReachability);
+            PearlEventsManager.RemoveAction<bool>("InternetReachability", OnInternetReachability);
         }
 
         private void LogoffInternal()
