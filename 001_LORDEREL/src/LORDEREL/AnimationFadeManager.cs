@@ -17,7 +17,7 @@ namespace LORDEREL
         private TweenContainer _linkedTween = null;
         private Transform _thisTransform = null;
         private Transform _linkedTransform = null;
-        private int _aux = 0;
+        private int _finishedTweens = 0;
         private bool _isPlaying = false;
 
         [InspectorButton("Square")]
@@ -84,7 +84,7 @@ namespace LORDEREL
 
         public void PlayAnimtion(string key)
         {
-            if (_linkedRenderer == null || _linkedTween == null || _linkedRenderer == null)
+            if (_linkedRenderer == null || _linkedTween == null)
             {
                 return;
             }
@@ -95,7 +95,7 @@ namespace LORDEREL
                 _thisTween.ForceFinish();
             }
 
-            _aux = 0;
+            _finishedTweens = 0;
 
             _isPlaying = true;
 
@@ -109,9 +109,9 @@ namespace LORDEREL
 
         private void OnFinishTween(TweenContainer tweenContainer)
         {
-            _aux++;
+            _finishedTweens++;
 
-            if (_aux >= 2)
+            if (_finishedTweens >= 2)
             {
                 FinishAnimation();
             }

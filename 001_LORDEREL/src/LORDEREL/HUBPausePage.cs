@@ -14,7 +14,7 @@ namespace LORDEREL
         [SerializeField] QuestionChoiseUIManager questionManager;
         [SerializeField] string textQuestion = string.Empty;
  
-        private  GameObject auxFocusObj;
+        private GameObject savedFocus;
         protected override void OnEnable()
         {
             base.OnEnable();
@@ -69,7 +69,7 @@ namespace LORDEREL
             {
                 questionManager.gameObject.SetActive(false);
             }
-            EventSystemManager.SetNewSelection(auxFocusObj, 0);
+            EventSystemManager.SetNewSelection(savedFocus, 0);
         }
     }
 

@@ -48,7 +48,7 @@ namespace LORDEREL
         [SerializeField] GameObject buttonsOffline;
         [SerializeField] GameObject loginFilter;
         [SerializeField] GameObject navbar;
-        GameObject auxSelectable;
+        GameObject savedFocus;
 
 
         #region FUNCTIONS
@@ -83,10 +83,10 @@ namespace LORDEREL
         }
         protected override void SetInitFocus()
         {
-            GameObject auxObj = UserManager.IsLogged ? buttonsOnline : buttonsOffline;
-            if (auxObj != null)
+            GameObject buttons = UserManager.IsLogged ? buttonsOnline : buttonsOffline;
+            if (buttons != null)
             {
-                EventSystemManager.SetNewSelection(auxObj.GetChildInHierarchy<Selectable>(), _waitForInitFocus);
+                EventSystemManager.SetNewSelection(buttons.GetChildInHierarchy<Selectable>(), _waitForInitFocus);
             }
         }
         /// <summary>
@@ -107,10 +107,10 @@ namespace LORDEREL
             {
                 return;
             }
-            bool key = UserManager.IsLogged;
-            textWidget.SetActive(!key);
-            buttonsOffline.SetActive(!key);
-            buttonsOnline.SetActive(key);
+            bool isLogged = UserManager.IsLogged;
+            textWidget.SetActive(!isLogged);
+            buttonsOffline.SetActive(!isLogged);
+            buttonsOnline.SetActive(isLogged);
         }
         public void LogoffPress()
         {
@@ -153,7 +153,7 @@ namespace LORDEREL
         {
             if (passwordPage && loginFilter)
             {
-                auxSelectable = FocusManager.GetFocus();
+                savedFocus = FocusManager.GetFocus();
                 FocusManager.UpLayer();
                 passwordPage.SetFocus();
                 loginFilter.SetActive(true);
@@ -179,7 +179,7 @@ namespace LORDEREL
                 FocusManager.DownLayer();
                 passwordPage.LeaveFocus();
                 loginFilter.SetActive(false);
-                FocusManager.SetFocus(auxSelectable);
+                FocusManager.SetFocus(savedFocus);
             }
         }
         private void ConfirmLogin()

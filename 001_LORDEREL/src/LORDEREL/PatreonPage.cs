@@ -22,13 +22,13 @@ namespace LORDEREL
             SetPatreonCodeButton();
             // Re-evaluated whenever user info changes, so logging in or becoming a member updates
             // the button while the page is open.
-            PearlEventsManager.AddAction(LORDERELConstantStrings.changUserInfo, SetPatreonCodeButton);
+            PearlEventsManager.AddAction(LORDERELConstantStrings.changeUserInfo, SetPatreonCodeButton);
         }
 
         protected override void OnDisable()
         {
             base.OnDisable();
-            PearlEventsManager.RemoveAction(LORDERELConstantStrings.changUserInfo, SetPatreonCodeButton);
+            PearlEventsManager.RemoveAction(LORDERELConstantStrings.changeUserInfo, SetPatreonCodeButton);
         }
 
         /// <summary>

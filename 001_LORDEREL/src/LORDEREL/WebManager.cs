@@ -124,20 +124,19 @@ namespace LORDEREL
             List<int> idCardsUser = UserManager.CurrentCards;
             foreach (string card in cards)
             {
-                Dictionary<string, ContainerString>? dir = card.GetDictionaryString("=", ";");
+                Dictionary<string, ContainerString> dir = card.GetDictionaryString("=", ";");
                 if (dir != null)
                 {
-                    dir.TryGetValue("name", out var auxName);
-                    string name = auxName.value;
-                    dir.TryGetValue("shortDescription", out auxName);
-                    string desc = auxName.value;
-                    dir.TryGetValue("longDescription", out auxName);
-                    string longDescripton = auxName.value;
-                    dir.TryGetValue("image", out auxName);
-                    Sprite image = auxName.value.CreateSprite(0.5f, 0.5f);
-                    dir.TryGetValue("position", out auxName);
-                    int position;
-                    _ = int.TryParse(auxName.value, out position);
+                    dir.TryGetValue("name", out var field);
+                    string name = field.value;
+                    dir.TryGetValue("shortDescription", out field);
+                    string desc = field.value;
+                    dir.TryGetValue("longDescription", out field);
+                    string longDescripton = field.value;
+                    dir.TryGetValue("image", out field);
+                    Sprite image = field.value.CreateSprite(0.5f, 0.5f);
+                    dir.TryGetValue("position", out field);
+                    int.TryParse(field.value, out int position);
                     bool active = (idCardsUser != null && idCardsUser.Contains(position));
                     list.Add(new CardInfo(name, image, desc, longDescripton, position, active));
                 }
@@ -146,7 +145,7 @@ namespace LORDEREL
         }
         public static void ConfirmTotalCards(string result)
         {
-            _ = int.TryParse(result, out int total);
+            int.TryParse(result, out int total);
             OnConfirmTotalCards?.Invoke(total);
         }
 
@@ -168,15 +167,15 @@ namespace LORDEREL
         }
         public static void ConfirmLogin(string result)
         {
-            Dictionary<string, ContainerString>? dir = result.GetDictionaryString("=", ";");
+            Dictionary<string, ContainerString> dir = result.GetDictionaryString("=", ";");
             if (dir != null)
             {
-                dir.TryGetValue("email", out var email);
-                string id = email.value;
-                dir.TryGetValue("nickname", out email);
-                string nickname = email.value;
-                dir.TryGetValue("password", out email);
-                string password = email.value;
+                dir.TryGetValue("email", out var field);
+                string id = field.value;
+                dir.TryGetValue("nickname", out field);
+                string nickname = field.value;
+                dir.TryGetValue("password", out field);
+                string password = field.value;
 
                 UserManager.Login(id, nickname, password);
                 OnConfirmLogin?.Invoke();
