@@ -20,8 +20,7 @@ public class CopyPreferredSizeEditor : UnityEditor.Editor
         this.DrawDefaultInspector();
         foreach (var s in this.targets)
         {
-            CopyPreferredSize R = (CopyPreferredSize)s;
-            EditorUtility.SetDirty(R);
+            EditorUtility.SetDirty(s);
         }
         this.Repaint();
     }

@@ -26,7 +26,7 @@ public class StyleSheetEditor : UnityEditor.Editor
             serializedObject.Update();
             serializedObject.ApplyModifiedProperties();
             sheet.Recalculate();
-            UnityEditor.EditorUtility.SetDirty(sheet);
+            EditorUtility.SetDirty(sheet);
         }
     }
 }
