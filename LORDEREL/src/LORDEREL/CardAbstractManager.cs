@@ -26,7 +26,7 @@ namespace LORDEREL
         {
             if (cardInfos.IsAlmostSpecificCount(0))
             {
-                PearlEventsManager.CallEvent("cardObtain", PearlEventType.Normal, cardInfos[0]);
+                PearlEventsManager.CallEvent(LORDERELConstantStrings.cardObtain, PearlEventType.Normal, cardInfos[0]);
             }
         }
 
@@ -37,7 +37,7 @@ namespace LORDEREL
                 name = TextManager.GetStringLocalize("LORDEREL", "error", true)
             };
 
-            PearlEventsManager.CallEvent("cardObtain", PearlEventType.Normal, cardInfo);
+            PearlEventsManager.CallEvent(LORDERELConstantStrings.cardObtain, PearlEventType.Normal, cardInfo);
         }
     }
 }

@@ -60,7 +60,7 @@ namespace LORDEREL
        {
             if (_cardInfo.active)
             {
-                PearlEventsManager.CallEvent("setLongDescriptionCard", PearlEventType.Normal, _cardInfo.longDescription);
+                PearlEventsManager.CallEvent(LORDERELConstantStrings.setLongDescriptionCard, PearlEventType.Normal, _cardInfo.longDescription);
             } 
        }
    }

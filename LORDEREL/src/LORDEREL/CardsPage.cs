@@ -70,18 +70,18 @@ namespace LORDEREL
             _numberCardsForPage = GetNumberCardsInPage();
             InitializeOnlineVars();
 
-            string eventName = "changeUserInfo";
+            string eventName = LORDERELConstantStrings.changeUserInfo;
             PearlEvents.AddAction(ref eventName, InitializeOnlineVars, false);
-            eventName = "setLongDescriptionCard";
+            eventName = LORDERELConstantStrings.setLongDescriptionCard;
             PearlEvents.AddAction<string>(ref eventName, SetDescription, false);
         }
 
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            string eventName = "changeUserInfo";
+            string eventName = LORDERELConstantStrings.changeUserInfo;
             PearlEvents.RemoveAction(ref eventName, InitializeOnlineVars);
-            eventName = "setLongDescriptionCard";
+            eventName = LORDERELConstantStrings.setLongDescriptionCard;
             PearlEvents.RemoveAction<string>(ref eventName, SetDescription);
         }
 

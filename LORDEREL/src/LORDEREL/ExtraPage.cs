@@ -13,13 +13,13 @@ namespace LORDEREL
         {
             base.OnEnable();
             SetButtons();
-            string eventName = "changeUserInfo";
+            string eventName = LORDERELConstantStrings.changeUserInfo;
             Pearl.Events.PearlEventsManager.AddAction(ref eventName, SetButtons, false);
         }
         protected override void OnDisable()
         {
             base.OnDisable();
-            string eventName = "changeUserInfo";
+            string eventName = LORDERELConstantStrings.changeUserInfo;
             Pearl.Events.PearlEventsManager.RemoveAction(ref eventName, SetButtons);
         }
 

@@ -158,7 +158,7 @@ namespace LORDEREL
             base.Start();
 
             SetTextVariables();
-            PearlEventsManager.CallEvent("changeUserInfo");
+            PearlEventsManager.CallEvent(LORDERELConstantStrings.changeUserInfo);
         }
 
         public static bool GetIstance(out UserManager result)
@@ -261,7 +261,7 @@ namespace LORDEREL
                 isLogged = false;
                 isPatreonMember = false;
 
-                PearlEventsManager.CallEvent("changeUserInfo");
+                PearlEventsManager.CallEvent(LORDERELConstantStrings.changeUserInfo);
                 SetTextVariables();
             }
         }
@@ -303,7 +303,7 @@ namespace LORDEREL
 
         private void SaveInternal()
         {
-            PearlEventsManager.CallEvent("changeUserInfo");
+            PearlEventsManager.CallEvent(LORDERELConstantStrings.changeUserInfo);
 
             Save(false);
             SetTextVariables();
