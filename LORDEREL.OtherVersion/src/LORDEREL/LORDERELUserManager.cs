@@ -160,7 +160,7 @@ namespace LORDEREL
         protected override void Awake()
         {
             base.Awake();
-            LORDERELConstantStrings.RegisterForMessages(LORDERELConstantStrings.changUserInfo, OnChangeUserInfo);
+            LORDERELConstantStrings.RegisterForMessages(LORDERELConstantStrings.changeUserInfo, OnChangeUserInfo);
             LORDERELConstantStrings.RegisterForMessages(LORDERELConstantStrings.cardObtain, OnCardObtain);
         }
 
@@ -225,7 +225,7 @@ namespace LORDEREL
 
         protected override void OnDestroy()
         {
-            LORDERELConstantStrings.UnregisterForMessages(LORDERELConstantStrings.changUserInfo, OnChangeUserInfo);
+            LORDERELConstantStrings.UnregisterForMessages(LORDERELConstantStrings.changeUserInfo, OnChangeUserInfo);
             LORDERELConstantStrings.UnregisterForMessages(LORDERELConstantStrings.cardObtain, OnCardObtain);
             base.OnDestroy();
         }
